@@ -215,13 +215,21 @@ namespace UnityEngine
     {
         public static string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "playerprefs.txt");
 
-        static Dictionary<string, int> Load() => File.Exists(path) ? File.ReadAllLines(path).Select(l => l.Split('=')).ToDictionary(p => p[0], p => int.Parse(p[1])) : new Dictionary<string, int>();
+        static string loaded;
+        static Dictionary<string, int> prefs;
+
+        static Dictionary<string, int> Load()
+        {
+            if (loaded != path) prefs = File.Exists(path) ? File.ReadAllLines(path).Select(l => l.Split('=')).ToDictionary(p => p[0], p => int.Parse(p[1])) : new Dictionary<string, int>();
+            loaded = path;
+            return prefs;
+        }
+
         public static int GetInt(string key) => Load().GetValueOrDefault(key);
 
         public static void SetInt(string key, int value)
         {
-            var prefs = Load();
-            prefs[key] = value;
+            Load()[key] = value;
             File.WriteAllLines(path, prefs.Select(p => p.Key + "=" + p.Value));
         }
     }
