@@ -1,6 +1,7 @@
 // The engine's part, since Unity can't run here: builds the menu (0) and gun (1) scenes as their
 // inspectors would, runs frames, and turns typed lines into input and UI events (see README.md).
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -63,7 +64,7 @@ public static class Program
         var h = Find<ButtonHandler>();
         var f = c.transform.TransformVector(new Vector3(0, 0, 1));
         var heading = (MathF.Atan2(f.x, f.z) * 180 / Mathf.PI + 360) % 360;
-        var shells = Engine.objects.Select(g => g.GetComponent<ShellCollision>()).Where(s => s != null).ToList();
+        var shells = FindAll<ShellCollision>().ToList();
         var skin = string.Join("/", new[] { "Barrel", "Base", "Clip" }.Select(t => GameObject.FindGameObjectWithTag(t).GetComponent<MeshRenderer>().material?.name ?? "none"));
         var up = string.Join(",", h.buttons.Where(b => b.transform.position.y > 0).Select(b => b.name));
         var button = Find<Buttonmove>().transform.position;
@@ -74,7 +75,8 @@ public static class Program
     }
 
     static string On(bool on) => on ? "on" : "off";
-    public static T Find<T>() => Engine.objects.Select(g => g.GetComponent<T>()).FirstOrDefault(x => x != null);
+    public static T Find<T>() => FindAll<T>().FirstOrDefault();
+    public static IEnumerable<T> FindAll<T>() => Engine.objects.Select(g => g.GetComponent<T>()).Where(x => x != null);
 
     static void Menu()
     {

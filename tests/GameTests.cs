@@ -18,7 +18,7 @@ public class GameTests
 
     static string Do(string line) => Program.Do(line);
     static float Num(string screen, string label) => float.Parse(Regex.Match(screen, label + @" (-?[\d.]+)").Groups[1].Value);
-    static ShellCollision[] Shells() => Engine.objects.Select(g => g.GetComponent<ShellCollision>()).Where(s => s != null).ToArray();
+    static ShellCollision[] Shells() => Program.FindAll<ShellCollision>().ToArray();
 
     static ShellCollision OneShell()
     {
