@@ -53,7 +53,7 @@ public class Controller : MonoBehaviour {
         fireAnim = GetComponent<Animator>();
         reloadAnim = GetComponent<Animator>();
         vibrate = GetComponent<Animator>();
-        shell = GetComponent<GameObject>();
+        shell = gameObject;
 
         // Spawns shells every 0.1 s while fire is set, the same rate at which ammo drops in
         // Update.
@@ -69,8 +69,11 @@ public class Controller : MonoBehaviour {
 
         if (fire)
         {
-            // Play() is called again every frame while firing, which restarts the clip each frame.
-            audio.Play();
+            // Starts the fire sound only when it isn't playing, so the clip isn't restarted each frame.
+            if (!audio.isPlaying)
+            {
+                audio.Play();
+            }
             if (PlayerPrefs.GetInt("isvibrate") == 1)
             {
                 Handheld.Vibrate();

@@ -13,13 +13,12 @@ public class ShellCollision : MonoBehaviour {
 	// Update is called once per frame
 	void Update ()
     {
-        // Update calls Play() every frame while isground is true, restarting the sound for about
-        // 0.1 s.
+        // While isground is true, Update starts the drop sound when it isn't already playing.
         if (isground)
         {
             if (PlayerPrefs.GetInt("issounds") == 1)
             {
-                bulletdrop.Play();
+                if (!bulletdrop.isPlaying) bulletdrop.Play();
             }
             else
             {
@@ -32,8 +31,7 @@ public class ShellCollision : MonoBehaviour {
     {
         isground = true;
 
-        // Clears the grounded flag 0.1 s after each hit, so every bounce gives a short burst of
-        // sound.
+        // Clears the grounded flag 0.1 s after each hit, so every bounce can start the sound again.
         Invoke("MakeIsGroundedFalse", 0.1f);
     }
 

@@ -53,7 +53,7 @@ public class ThrowSimulation : MonoBehaviour
         float Vz = velocity * Mathf.Cos((Mathf.PI / 180) * firingAngle);
         // Vx is the upward part and Vz the forward part, in local axes after LookAt.
         Vector3 localVelocity = new Vector3(0f, Vx, Vz);
-        Vector3 globalVelocity = transform.TransformVector(localVelocity);
+        Vector3 globalVelocity = transform.TransformDirection(localVelocity);
 
         // Add velocity to the projectile.
         GetComponent<Rigidbody>().velocity = globalVelocity;

@@ -65,6 +65,7 @@ public class GameTests
         var screen = Do("Fire");
         foreach (var shown in new[] { "firing", "flash on", "smoke off", "fire sound on", "trigger Shoot", "vibrations 0" }) Assert.Contains(shown, screen);
         Assert.InRange(Num(Do("wait 1"), "X"), 139, 141);
+        Assert.Equal(1, Program.Find<Controller>().audio.time, 2);
         Do("Stopfire");
         Do("VibrationEffect");
         Assert.Contains("vibrations 2", Do("Fire"));
@@ -206,6 +207,7 @@ public class GameTests
     {
         Do("OnMouseDown");
         var spawn = Program.Find<Controller>().spawnpoint.position;
+        Program.Find<Controller>().Shell.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
         var shell = OneShell();
         var launch = shell.GetComponent<Rigidbody>().velocity - Physics.gravity * Program.Step;
         var toTarget = GameObject.Find("target").transform.position - spawn;

@@ -55,6 +55,7 @@ namespace UnityEngine
                 copy.gameObject = g;
                 g.components.Add(copy);
             }
+            g.transform.localScale = src.transform.localScale;
             g.transform.position = position;
             g.transform.rotation = rotation;
             return g as T;
@@ -80,7 +81,8 @@ namespace UnityEngine
 
         public bool activeSelf => active;
         public T AddComponent<T>() where T : Component, new() { var c = new T { gameObject = this }; components.Add(c); return c; }
-        public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
+        public T GetComponent<T>() => typeof(Component).IsAssignableFrom(typeof(T)) || typeof(T).IsInterface ? components.OfType<T>().FirstOrDefault()
+            : throw new ArgumentException(typeof(T).Name + " is neither a Component nor an interface, so GetComponent cannot look for it");
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
         public void SetActive(bool value) { if (active && !value) Engine.SendAll(this, "OnDisable"); active = value; }
         public static GameObject Find(string name) => Engine.objects.FirstOrDefault(g => g.active && g.name == name);
@@ -113,6 +115,7 @@ namespace UnityEngine
     {
         N.Vector3 local;
         N.Quaternion localRotation = N.Quaternion.Identity;
+        public Vector3 localScale = new Vector3(1, 1, 1);
         Transform up;
         internal List<Transform> children = new List<Transform>();
 
@@ -143,7 +146,14 @@ namespace UnityEngine
 
         public Transform FindChild(string name) => children.FirstOrDefault(c => c.gameObject.name == name);
         public void Rotate(Vector3 eulers) => localRotation *= Quaternion.Euler(eulers).q;
-        public Vector3 TransformVector(Vector3 v) => N.Vector3.Transform(v, rotation.q);
+        public Vector3 TransformDirection(Vector3 v) => N.Vector3.Transform(v, rotation.q);
+
+        /// <summary>Scales, then turns; position and children take no scale here.</summary>
+        public Vector3 TransformVector(Vector3 v)
+        {
+            Vector3 local = N.Vector3.Transform((N.Vector3)v * localScale, localRotation);
+            return up == null ? local : up.TransformVector(local);
+        }
 
         public void LookAt(Vector3 point)
         {
@@ -164,8 +174,10 @@ namespace UnityEngine
     public class AudioSource : Component
     {
         public bool isPlaying;
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
+        /// <summary>Seconds since Play; the engine moves it on each frame.</summary>
+        public float time;
+        public void Play() { isPlaying = true; time = 0; }
+        public void Stop() { isPlaying = false; time = 0; }
     }
 
     public class ParticleSystem : Component
@@ -263,6 +275,8 @@ namespace UnityEngine
             foreach (var b in Behaviours()) Send(b, "FixedUpdate");
             foreach (var body in objects.ToList().Where(g => g.activeSelf).Select(g => g.GetComponent<Rigidbody>()).Where(r => r != null && !r.landed))
                 Fall(body, dt);
+            foreach (var audio in objects.ToList().SelectMany(g => g.GetComponents<AudioSource>()).Where(a => a.isPlaying))
+                audio.time += dt;
             foreach (var b in Behaviours()) Send(b, "Update");
             foreach (var r in routines.Where(r => !r.owner.alive || Time.time >= r.at).ToList())
             {
