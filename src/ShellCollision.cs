@@ -18,7 +18,10 @@ public class ShellCollision : MonoBehaviour {
         {
             if (PlayerPrefs.GetInt("issounds") == 1)
             {
-                if (!bulletdrop.isPlaying) bulletdrop.Play();
+                if (!bulletdrop.isPlaying)
+                {
+                    bulletdrop.Play();
+                }
             }
             else
             {

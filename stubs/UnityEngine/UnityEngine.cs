@@ -275,7 +275,7 @@ namespace UnityEngine
             foreach (var b in Behaviours()) Send(b, "FixedUpdate");
             foreach (var body in objects.ToList().Where(g => g.activeSelf).Select(g => g.GetComponent<Rigidbody>()).Where(r => r != null && !r.landed))
                 Fall(body, dt);
-            foreach (var audio in objects.ToList().SelectMany(g => g.GetComponents<AudioSource>()).Where(a => a.isPlaying))
+            foreach (var audio in objects.SelectMany(g => g.GetComponents<AudioSource>()).Where(a => a.isPlaying))
                 audio.time += dt;
             foreach (var b in Behaviours()) Send(b, "Update");
             foreach (var r in routines.Where(r => !r.owner.alive || Time.time >= r.at).ToList())
