@@ -57,7 +57,7 @@ public class Controller : MonoBehaviour {
 
         // Spawns shells every 0.1 s while fire is set, the same rate at which ammo drops in
         // Update.
-        StartCoroutine(spwansheel());
+        StartCoroutine(SpawnShell());
 
         buttonhandler = GetComponentInParent<ButtonHandler>();
         flash = GetComponentInParent<DeviceFlash>();
@@ -140,7 +140,7 @@ public class Controller : MonoBehaviour {
     }
 
 
-    IEnumerator spwansheel()
+    IEnumerator SpawnShell()
     {
        
         while (true)

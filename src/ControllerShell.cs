@@ -14,7 +14,7 @@ public class ControllerShell : MonoBehaviour {
 
         // Runs for the object's lifetime; while the mouse is held it spawns one shell every 0.1 s,
         // so about 10 per second.
-        StartCoroutine(spwansheel());
+        StartCoroutine(SpawnShell());
 
 	}
 
@@ -32,7 +32,7 @@ public class ControllerShell : MonoBehaviour {
 
     }
 
-    IEnumerator spwansheel ()
+    IEnumerator SpawnShell()
     {
 
         while (true)
