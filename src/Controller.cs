@@ -149,7 +149,7 @@ public class Controller : MonoBehaviour {
 
             if (fire)
             {
-                GameObject boi = Instantiate(Shell, spawnpoint.position, Quaternion.identity);
+                Instantiate(Shell, spawnpoint.position, Quaternion.identity);
 
             }
         }

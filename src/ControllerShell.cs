@@ -41,7 +41,7 @@ public class ControllerShell : MonoBehaviour {
 
             if (fire)
             {
-                GameObject boi = Instantiate(Shell, spawnpoint.position, Quaternion.identity);
+                Instantiate(Shell, spawnpoint.position, Quaternion.identity);
 
             }
         }

@@ -42,7 +42,6 @@ public class ThrowSimulation : MonoBehaviour
         Vector3 t = Target.position;
         float Distance = Vector3.Distance(p, t);
 
-        Quaternion startRotation = transform.rotation;
         transform.LookAt(t);
 
         // Launch speed from the range formula d = v²·sin(2θ)/g. Example: d = 2, g = 9.81 and θ =
