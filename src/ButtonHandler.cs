@@ -32,7 +32,7 @@ public class ButtonHandler : MonoBehaviour {
     /// Index of the skin button that is currently raised; it starts at 0, so button 0 begins
     /// selected.
     /// </summary>
-    int i;
+    int raisedButton;
 
     public bool issmoke;
     public bool isflash;
@@ -65,7 +65,7 @@ public class ButtonHandler : MonoBehaviour {
         clip = GameObject.FindGameObjectWithTag("Clip");
         // Raises the starting button by 15 so that the first ChangePosition call can lower it
         // again.
-        buttons[i].transform.position = new Vector3(buttons[i].transform.position.x, buttons[i].transform.position.y + 15f, buttons[i].transform.position.z);
+        buttons[raisedButton].transform.position = new Vector3(buttons[raisedButton].transform.position.x, buttons[raisedButton].transform.position.y + 15f, buttons[raisedButton].transform.position.z);
         controller = GetComponentInParent<Controller>();
         OnOff();
 
@@ -98,9 +98,9 @@ public class ButtonHandler : MonoBehaviour {
         //Select Button Up
         buttons[index].transform.position = new Vector3(buttons[index].transform.position.x, buttons[index].transform.position.y + 15f, buttons[index].transform.position.z);
         //Unselect Button Down
-        buttons[i].transform.position = new Vector3(buttons[i].transform.position.x, buttons[i].transform.position.y - 15f, buttons[i].transform.position.z);
+        buttons[raisedButton].transform.position = new Vector3(buttons[raisedButton].transform.position.x, buttons[raisedButton].transform.position.y - 15f, buttons[raisedButton].transform.position.z);
         // store index
-        i = index;
+        raisedButton = index;
     }
 
 
