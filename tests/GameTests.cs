@@ -7,7 +7,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>One test a job of shared/JOBS.md, then the rules they rest on, through the example's scenes.</summary>
+/// <summary>One test for each thing the player does, then the rules they rest on, through the example's scenes.</summary>
 public class GameTests
 {
     public GameTests()
