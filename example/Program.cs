@@ -62,7 +62,7 @@ public static class Program
         var c = Find<Controller>();
         if (c == null) return "menu | selected " + (Find<EventSystem>()?.currentSelectedGameObject?.name ?? "none");
         var h = Find<ButtonHandler>();
-        var f = c.transform.TransformVector(new Vector3(0, 0, 1));
+        var f = c.transform.TransformDirection(new Vector3(0, 0, 1));
         var heading = (MathF.Atan2(f.x, f.z) * 180 / Mathf.PI + 360) % 360;
         var shells = FindAll<ShellCollision>().ToList();
         var skin = string.Join("/", new[] { "Barrel", "Base", "Clip" }.Select(t => GameObject.FindGameObjectWithTag(t).GetComponent<MeshRenderer>().material?.name ?? "none"));

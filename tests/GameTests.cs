@@ -144,7 +144,7 @@ public class GameTests
     {
         Do("OnMouseDown");
         Do("Fire");
-        var up = GameObject.FindGameObjectWithTag("Barrel").transform.TransformVector(Vector3.up);
+        var up = GameObject.FindGameObjectWithTag("Barrel").transform.TransformDirection(Vector3.up);
         Assert.Equal(1, Math.Abs(up.x), 3);
         Do("Stopfire");
         Assert.Contains("barrel 1.0", Do("wait 1"));
@@ -207,7 +207,6 @@ public class GameTests
     {
         Do("OnMouseDown");
         var spawn = Program.Find<Controller>().spawnpoint.position;
-        Program.Find<Controller>().Shell.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
         var shell = OneShell();
         var launch = shell.GetComponent<Rigidbody>().velocity - Physics.gravity * Program.Step;
         var toTarget = GameObject.Find("target").transform.position - spawn;

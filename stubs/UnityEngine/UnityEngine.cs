@@ -55,7 +55,6 @@ namespace UnityEngine
                 copy.gameObject = g;
                 g.components.Add(copy);
             }
-            g.transform.localScale = src.transform.localScale;
             g.transform.position = position;
             g.transform.rotation = rotation;
             return g as T;
@@ -115,7 +114,6 @@ namespace UnityEngine
     {
         N.Vector3 local;
         N.Quaternion localRotation = N.Quaternion.Identity;
-        public Vector3 localScale = new Vector3(1, 1, 1);
         Transform up;
         internal List<Transform> children = new List<Transform>();
 
@@ -147,13 +145,6 @@ namespace UnityEngine
         public Transform FindChild(string name) => children.FirstOrDefault(c => c.gameObject.name == name);
         public void Rotate(Vector3 eulers) => localRotation *= Quaternion.Euler(eulers).q;
         public Vector3 TransformDirection(Vector3 v) => N.Vector3.Transform(v, rotation.q);
-
-        /// <summary>Scales, then turns; position and children take no scale here.</summary>
-        public Vector3 TransformVector(Vector3 v)
-        {
-            Vector3 local = N.Vector3.Transform((N.Vector3)v * localScale, localRotation);
-            return up == null ? local : up.TransformVector(local);
-        }
 
         public void LookAt(Vector3 point)
         {
